@@ -1,0 +1,25 @@
+using System;
+
+[Serializable]
+public class LabelHighScoreNumber : UnityEngine.MonoBehaviour
+{
+    /// <summary>
+    /// Groups digits in threes with spaces, aligned from the right: 1234567 has offset 1 and
+    /// becomes "1 234 567", while 123456 has offset 0 and becomes "123 456".
+    /// </summary>
+    public virtual void OnEnable()
+    {
+        string text = GameManager.instance.highScore.ToString();
+        string str = string.Empty;
+        int groupOffset = UnityScript.Lang.Extensions.get_length(text) % 3;
+        for (int i = 0; i < UnityScript.Lang.Extensions.get_length(text); i++)
+        {
+            if (i > 0 && (i - groupOffset) % 3 == 0) 
+                str = Boo.Lang.Runtime.RuntimeServices.op_Addition(str, " ");
+
+            str = Boo.Lang.Runtime.RuntimeServices.op_Addition(str, (object) text[i]);
+        }
+
+        GetComponent<UnityEngine.GUIText>().text = str;
+    }
+}

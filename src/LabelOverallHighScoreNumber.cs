@@ -1,0 +1,25 @@
+using System;
+
+[Serializable]
+public class LabelOverallHighScoreNumber : UnityEngine.MonoBehaviour
+{
+    /// <summary>
+    /// Same grouping as the other score labels: 12345 has offset 2 and gives "12 345"; a negative
+    /// value would count the minus sign as a digit.
+    /// </summary>
+    public virtual void OnEnable()
+    {
+        string text = GameManager.instance.overallHighScore.ToString();
+        string str = string.Empty;
+        int groupOffset = UnityScript.Lang.Extensions.get_length(text) % 3;
+        for (int i = 0; i < UnityScript.Lang.Extensions.get_length(text); i++)
+        {
+            if (i > 0 && (i - groupOffset) % 3 == 0)
+                str = Boo.Lang.Runtime.RuntimeServices.op_Addition(str, " ");
+
+            str = Boo.Lang.Runtime.RuntimeServices.op_Addition(str, (object) text[i]);
+        }
+
+        GetComponent<UnityEngine.GUIText>().text = str;
+    }
+}
