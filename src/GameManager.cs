@@ -364,6 +364,14 @@ public class GameManager : MonoBehaviour
             Cursor.visible = false;
 
         }
+
+        if ((Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.P)) && !menuAfterGame.active)
+        {
+            bool pause = !menuPause.active;
+            menuPause.SetActiveRecursively(pause);
+            menuGamePlayHUD.SetActiveRecursively(!pause);
+            Time.timeScale = pause ? 0 : 1;
+        }
         
         if (Time.timeScale == 0f)
             return; //if the game is paused will not process the rest of the method, assumption is made that every method that needs to be processed while the game is paused is placed before this line
@@ -480,7 +488,9 @@ public class GameManager : MonoBehaviour
     
     public void UnlockAchievement(string name, string key, int flagBit)
     {
-        
+        achivementsUnlockedBitFlag |= flagBit;
+        unlockedAchStr = name;
+        showAchPopup = true;
     }
 
     public void ShowScorePoint(string str, Vector3 position, Color color)

@@ -62,6 +62,27 @@ public class IDNET_MenuHelper : UnityEngine.MonoBehaviour
         LocalSlot();
     }
 
+    public virtual void ChooseWorld(string world)
+    {
+        StaticVariables.currentWorld = int.Parse(world);
+    }
+
+    public virtual void ChooseLevel(string level)
+    {
+        StaticVariables.currentLevel = int.Parse(level);
+        UnityEngine.Application.LoadLevel(StaticVariables.currentWorld + "-" + level);
+    }
+
+    public virtual void MusicChange()
+    {
+        AudioManager.instance.SetMusicState(AudioManager.musicEnabled == 0);
+    }
+
+    public virtual void SoundChange()
+    {
+        AudioManager.instance.SetSoundState(AudioManager.soundEnabled == 0);
+    }
+
     public virtual void SettingsMenuChange()
     {
         AudioManager.instance.showSettingsMenu = !AudioManager.instance.showSettingsMenu;
