@@ -90,7 +90,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Return,
         Escape,
         Space,

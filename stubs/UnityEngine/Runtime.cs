@@ -1,4 +1,4 @@
-// Stand-in of the two runtime helpers that the engine's script compiler left in the scripts.
+// Stand-in of the engine: the two runtime helpers of its script compiler that the scripts call.
 using System;
 using System.Globalization;
 
