@@ -29,7 +29,7 @@ namespace UnityEngine
         public static bool quit;
 
         public static IEnumerable<GameObject> Objects => objects.ToList();
-        public static string sceneName => loaded < 0 ? string.Empty : scenes[loaded].name;
+        internal static string sceneName => loaded < 0 ? string.Empty : scenes[loaded].name;
 
         /// <summary>A new run: everything is destroyed, the scenes registered anew, PlayerPrefs read from the file, the first scene loaded.</summary>
         public static void Boot(string prefsFile, IEnumerable<(string name, Action build)> sceneList, string firstScene)
