@@ -201,7 +201,7 @@ public static class Scenes
 
         GameObject hud = gameManager.menuGamePlayHUD = Obj("MenuGamePlayHUD");
         MenuGamePlayHUD menuHud = hud.AddComponent<MenuGamePlayHUD>();
-        Transform stars = Obj("Stars", hud.transform).transform;
+        Transform stars = Obj("Stars", hud.transform, false).transform;
         menuHud.star1 = Element<GUITexture>("Star1", stars).gameObject;
         menuHud.star2 = Element<GUITexture>("Star2", stars).gameObject;
         menuHud.starBlack2 = Element<GUITexture>("StarBlack2", stars).gameObject;
