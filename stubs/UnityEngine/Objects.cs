@@ -28,8 +28,7 @@ namespace UnityEngine
         /// <summary>Keeps the whole root object through scene loads.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? ((Component)target).gameObject;
-            Engine.kept.Add(go.transform.root.gameObject);
+            Engine.kept.Add(((Component)target).transform.root.gameObject);
         }
     }
 
