@@ -98,6 +98,7 @@ public static class Scenes
         ButtonMusicOption controls = Text("Controls", menuMain.menuSettings.transform, "Controls").gameObject.AddComponent<ButtonMusicOption>();
         controls.iconKeyboard = Element<GUITexture>("KeyboardIcon", controls.transform).gameObject;
         controls.iconMouse = Element<GUITexture>("MouseIcon", controls.transform).gameObject;
+        controls.gameObject.AddComponent<Button_OLD>().functionToCall = "ControlState";
 
         worlds.AddComponent<MenuChooseWorld>();
         for (int world = 1; world <= StaticVariables.worldCount; world++)
@@ -132,6 +133,7 @@ public static class Scenes
         Button("Back", login.transform, main);
 
         credits.AddComponent<MenuCredits>();
+        StaticVariables.logoTexture = new Texture { name = "logo" };
         Button("Website", credits.transform, url: "https://example.com/");
         Button("Back", credits.transform, main);
 

@@ -62,11 +62,17 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Settings_MusicAndSoundSwitchOffAndOnAndAreKeptForTheNextLaunch()
+    public void Settings_ControlsFlipTheIconsMusicAndSoundSwitchOffAndOnAndAreKeptForTheNextLaunch()
     {
         Do("click Settings");
         Assert.True(Obj("KeyboardIcon").GetComponent<GUITexture>().enabled);
         Assert.False(Obj("MouseIcon").GetComponent<GUITexture>().enabled);
+        Do("click Controls");
+        Assert.False(Obj("KeyboardIcon").GetComponent<GUITexture>().enabled);
+        Assert.True(Obj("MouseIcon").GetComponent<GUITexture>().enabled);
+        Assert.Equal(0, AudioManager.mouseControlEnabled);
+        Do("click Settings", "click Settings");
+        Assert.True(Obj("KeyboardIcon").GetComponent<GUITexture>().enabled);
 
         Do("click Music", "frames 120");
         Assert.False(AudioManager.currentMusic.isPlaying);
@@ -191,11 +197,10 @@ public class MenuTests : GameTest
         Assert.False(Shown("Logout") || Shown("LogoutLabel"));
 
         Do("click Back", "click Credits");
-        Assert.Empty(Engine.drawn);
-        StaticVariables.logoTexture = new Texture { name = "logo" };
-        Do("frames 1");
-        StaticVariables.logoTexture = null;
         Assert.Equal(1, Drawn("logo"));
+        StaticVariables.logoTexture = null;
+        Do("frames 1");
+        Assert.Empty(Engine.drawn);
 
         Do("click Back");
         Play(1, 1);
