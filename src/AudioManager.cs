@@ -86,9 +86,9 @@ public class AudioManager : MonoBehaviour
             {
                 menuMusicIndex = 0;
             }
-            // After a wrap to 0, skips the first clip if it was just played, avoiding a
-            // back-to-back repeat; with one clip the skip lands on it again.
-            if (menuMusicIndex == 0 && (UnityEngine.Object)prevMenuClip != (UnityEngine.Object)null && (UnityEngine.Object)prevMenuClip == (UnityEngine.Object)menuMusicClips[menuMusicIndex])
+            // Skips the next clip if it was just played (a reshuffle or a wrap can bring it up),
+            // avoiding a back-to-back repeat; with one clip the skip lands on it again.
+            if ((UnityEngine.Object)prevMenuClip != (UnityEngine.Object)null && (UnityEngine.Object)prevMenuClip == (UnityEngine.Object)menuMusicClips[menuMusicIndex])
             {
                 menuMusicIndex++;
                 if (menuMusicIndex >= Extensions.get_length(menuMusicClips))

@@ -351,7 +351,7 @@ public class GameManager : MonoBehaviour
         keyNextTimer += Time.unscaledDeltaTime;
         
         // The cursor is free only while time is stopped, on pause or the end menus, and locked
-        // during play.
+        // during play unless mouse control steers by its position.
         if (Time.timeScale == 0f)
         {
             Cursor.lockState = CursorLockMode.None;
@@ -360,7 +360,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            Cursor.lockState = CursorLockMode.Locked;
+            Cursor.lockState = AudioManager.mouseControlEnabled != 0 ? CursorLockMode.None : CursorLockMode.Locked;
             Cursor.visible = false;
 
         }
