@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityScript.Lang;
 
 [Serializable]
 public class AudioManager : MonoBehaviour
@@ -82,7 +81,7 @@ public class AudioManager : MonoBehaviour
                 RandomizeBuiltinArray(menuMusicClips);
             }
             menuMusicIndex++;
-            if (menuMusicIndex >= Extensions.get_length(menuMusicClips))
+            if (menuMusicIndex >= menuMusicClips.Length)
             {
                 menuMusicIndex = 0;
             }
@@ -91,7 +90,7 @@ public class AudioManager : MonoBehaviour
             if ((UnityEngine.Object)prevMenuClip != (UnityEngine.Object)null && (UnityEngine.Object)prevMenuClip == (UnityEngine.Object)menuMusicClips[menuMusicIndex])
             {
                 menuMusicIndex++;
-                if (menuMusicIndex >= Extensions.get_length(menuMusicClips))
+                if (menuMusicIndex >= menuMusicClips.Length)
                 {
                     menuMusicIndex = 0;
                 }

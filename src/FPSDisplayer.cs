@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
 
 [RequireComponent(typeof(GUIText))]
 [Serializable]
@@ -24,7 +23,7 @@ public class FPSDisplayer : MonoBehaviour
             // Divides by real elapsed time, the period plus overshoot: 30 frames over 0.5 + 0.02 s
             // gives round(57.7) = 58.
             fps = Mathf.Round(frames / (updatePeriod + (Time.time - nextUpdate)));
-            this.GetComponent<GUIText>().text = RuntimeServices.op_Addition("FPS: ", fps);
+            this.GetComponent<GUIText>().text = "FPS: " + fps;
             nextUpdate = Time.time + updatePeriod;
             frames = 0;
         }

@@ -35,10 +35,10 @@ public class IDNET_MenuHelper : UnityEngine.MonoBehaviour
     {
         // Going fullscreen uses the last entry of Screen.resolutions, and leaving it restores
         // 960x600; with no listed resolutions it only flips the flag.
-        if (UnityScript.Lang.Extensions.get_length(UnityEngine.Screen.resolutions) > 0)
+        if (UnityEngine.Screen.resolutions.Length > 0)
         {
             if (UnityEngine.Screen.fullScreen == false)
-                UnityEngine.Screen.SetResolution(UnityEngine.Screen.resolutions[UnityScript.Lang.Extensions.get_length(UnityEngine.Screen.resolutions) - 1].width, UnityEngine.Screen.resolutions[UnityScript.Lang.Extensions.get_length(UnityEngine.Screen.resolutions) - 1].height, !UnityEngine.Screen.fullScreen, UnityEngine.Screen.resolutions[UnityScript.Lang.Extensions.get_length(UnityEngine.Screen.resolutions) - 1].refreshRate);
+                UnityEngine.Screen.SetResolution(UnityEngine.Screen.resolutions[UnityEngine.Screen.resolutions.Length - 1].width, UnityEngine.Screen.resolutions[UnityEngine.Screen.resolutions.Length - 1].height, !UnityEngine.Screen.fullScreen, UnityEngine.Screen.resolutions[UnityEngine.Screen.resolutions.Length - 1].refreshRate);
             else
                 UnityEngine.Screen.SetResolution(960, 600, !UnityEngine.Screen.fullScreen);
         }

@@ -11,13 +11,13 @@ public class LabelHighScoreNumber : UnityEngine.MonoBehaviour
     {
         string text = GameManager.instance.highScore.ToString();
         string str = string.Empty;
-        int groupOffset = UnityScript.Lang.Extensions.get_length(text) % 3;
-        for (int i = 0; i < UnityScript.Lang.Extensions.get_length(text); i++)
+        int groupOffset = text.Length % 3;
+        for (int i = 0; i < text.Length; i++)
         {
             if (i > 0 && (i - groupOffset) % 3 == 0) 
-                str = Boo.Lang.Runtime.RuntimeServices.op_Addition(str, " ");
+                str += " ";
 
-            str = Boo.Lang.Runtime.RuntimeServices.op_Addition(str, (object) text[i]);
+            str += text[i];
         }
 
         GetComponent<UnityEngine.GUIText>().text = str;

@@ -9,9 +9,7 @@ public class LabelWorldName : UnityEngine.MonoBehaviour
         if (StaticVariables.currentWorld < 0) 
             return;
 
-        string worldName = string.Empty;
-        worldName = Boo.Lang.Runtime.RuntimeServices.op_Addition(worldName, (object) StaticVariables.currentWorld);
-        GetComponent<UnityEngine.GUIText>().text = worldName;
+        GetComponent<UnityEngine.GUIText>().text = StaticVariables.currentWorld.ToString();
     }
 
     public virtual void OnEnable()

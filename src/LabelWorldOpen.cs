@@ -21,14 +21,14 @@ public class LabelWorldOpen : UnityEngine.MonoBehaviour
         // counts as open.
         if (worldNumber < 0) return;
         string openLevelsKey = string.Empty;
-        openLevelsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(openLevelsKey, (object) worldNumber);
-        openLevelsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(openLevelsKey, "_openLevels");
+        openLevelsKey += worldNumber;
+        openLevelsKey += "_openLevels";
         int openLevels = UnityEngine.PlayerPrefs.GetInt(openLevelsKey, 1);
         string progressText = string.Empty;
-        progressText = Boo.Lang.Runtime.RuntimeServices.op_Addition(progressText, (object) openLevels);
-        progressText = Boo.Lang.Runtime.RuntimeServices.op_Addition(progressText, "/");
+        progressText += openLevels;
+        progressText += "/";
         // levelsPerWorld is indexed from 0 while world numbers start at 1.
-        progressText = Boo.Lang.Runtime.RuntimeServices.op_Addition(progressText, (object) StaticVariables.levelsPerWorld[worldNumber - 1]);
+        progressText += StaticVariables.levelsPerWorld[worldNumber - 1];
         GetComponent<UnityEngine.GUIText>().text = progressText;
         int stars = 0;
         // The world is coloured gold only when every level is open and the last level has at least
@@ -36,10 +36,10 @@ public class LabelWorldOpen : UnityEngine.MonoBehaviour
         if (openLevels == (StaticVariables.levelsPerWorld[worldNumber - 1])) 
         {
             string starsKey = string.Empty;
-            starsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(starsKey, (object) worldNumber);
-            starsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(starsKey, "-");
-            starsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(starsKey, (object) openLevels);
-            starsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(starsKey, "_stars");
+            starsKey += worldNumber;
+            starsKey += "-";
+            starsKey += openLevels;
+            starsKey += "_stars";
             stars = UnityEngine.PlayerPrefs.GetInt(starsKey, 0);
             if (stars > 0) 
             {

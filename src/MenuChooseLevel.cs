@@ -41,8 +41,8 @@ public class MenuChooseLevel : UnityEngine.MonoBehaviour
             return;
 
         string openLevelsKey = string.Empty;
-        openLevelsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(openLevelsKey, (object) StaticVariables.currentWorld);
-        openLevelsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(openLevelsKey, "_openLevels");
+        openLevelsKey += StaticVariables.currentWorld;
+        openLevelsKey += "_openLevels";
         // Open levels come from the "<world>_openLevels" preference and default to 1.
         availableLevels = UnityEngine.PlayerPrefs.GetInt(openLevelsKey, 1);
         for (int i = 0; i < buttonNumber; i++) 
@@ -69,10 +69,10 @@ public class MenuChooseLevel : UnityEngine.MonoBehaviour
             }
 
             string starsKey = string.Empty;
-            starsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(starsKey, (object) StaticVariables.currentWorld);
-            starsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(starsKey, "-");
-            starsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(starsKey, (object) (i + 1));
-            starsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(starsKey, "_stars");
+            starsKey += StaticVariables.currentWorld;
+            starsKey += "-";
+            starsKey += (i + 1);
+            starsKey += "_stars";
             starsPerLevel[i] = UnityEngine.PlayerPrefs.GetInt(starsKey, 0);
             // A starred level unlocks the one after it even when openLevels is behind; this is
             // capped at the world's size. The buttons are already set by then, so only OnGUI sees

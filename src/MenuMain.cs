@@ -37,8 +37,8 @@ public class MenuMain : UnityEngine.MonoBehaviour
         for (int i = 1; i <= 5; i++) 
         {
             string openLevelsKey = string.Empty;
-            openLevelsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(openLevelsKey, (object) i);
-            openLevelsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(openLevelsKey, "_openLevels");
+            openLevelsKey += i;
+            openLevelsKey += "_openLevels";
             int openLevels = UnityEngine.PlayerPrefs.GetInt(openLevelsKey, 1);
             if (openLevels >= StaticVariables.levelsPerWorld[i - 1])
             {
@@ -46,10 +46,10 @@ public class MenuMain : UnityEngine.MonoBehaviour
                 for (int j = 1; j <= openLevels; j++) 
                 {
                     string starsKey = string.Empty;
-                    starsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(starsKey, (object) i);
-                    starsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(starsKey, "-");
-                    starsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(starsKey, (object) j);
-                    starsKey = Boo.Lang.Runtime.RuntimeServices.op_Addition(starsKey, "_stars");
+                    starsKey += i;
+                    starsKey += "-";
+                    starsKey += j;
+                    starsKey += "_stars";
                     if (UnityEngine.PlayerPrefs.GetInt(starsKey, 0) < 3) 
                         imperfectLevels++;
                 }
