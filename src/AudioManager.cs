@@ -51,7 +51,7 @@ public class AudioManager : MonoBehaviour
     {
         // Only the first instance initialises and survives scene loads; later copies leave the
         // static state untouched.
-        if (!((UnityEngine.Object)instance))
+        if (!instance)
         {
             UnityEngine.Object.DontDestroyOnLoad(this);
             instance = this;
@@ -87,7 +87,7 @@ public class AudioManager : MonoBehaviour
             }
             // Skips the next clip if it was just played (a reshuffle or a wrap can bring it up),
             // avoiding a back-to-back repeat; with one clip the skip lands on it again.
-            if ((UnityEngine.Object)prevMenuClip != (UnityEngine.Object)null && (UnityEngine.Object)prevMenuClip == (UnityEngine.Object)menuMusicClips[menuMusicIndex])
+            if (prevMenuClip != null && prevMenuClip == menuMusicClips[menuMusicIndex])
             {
                 menuMusicIndex++;
                 if (menuMusicIndex >= menuMusicClips.Length)

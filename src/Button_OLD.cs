@@ -38,9 +38,9 @@ public class Button_OLD : UnityEngine.MonoBehaviour
         // attached.
         if (UnityEngine.Input.GetMouseButtonDown(0))
         {
-            if (((bool) ((UnityEngine.Object) cacheGuiTexture)) && cacheGuiTexture.HitTest(UnityEngine.Input.mousePosition)) 
+            if (cacheGuiTexture && cacheGuiTexture.HitTest(UnityEngine.Input.mousePosition)) 
                 pressed = true;
-            else if (!((bool) ((UnityEngine.Object) cacheGuiTexture)) && ((bool) ((UnityEngine.Object) cacheGuiText)) && cacheGuiText.HitTest(UnityEngine.Input.mousePosition)) 
+            else if (!cacheGuiTexture && cacheGuiText && cacheGuiText.HitTest(UnityEngine.Input.mousePosition)) 
                 pressed = true;
         }
 
@@ -49,7 +49,7 @@ public class Button_OLD : UnityEngine.MonoBehaviour
         if (pressed && !UnityEngine.Input.GetMouseButton(0))
         {
             pressed = false;
-            if (((bool) ((UnityEngine.Object) cacheGuiTexture)) && cacheGuiTexture.HitTest(UnityEngine.Input.mousePosition) || ((bool) ((UnityEngine.Object) cacheGuiText)) && cacheGuiText.HitTest(UnityEngine.Input.mousePosition))
+            if (cacheGuiTexture && cacheGuiTexture.HitTest(UnityEngine.Input.mousePosition) || cacheGuiText && cacheGuiText.HitTest(UnityEngine.Input.mousePosition))
             {
                 AudioManager.instance.PlaySound(AudioManager.instance.soundButton);
                 // SendMessage targets this GameObject, so the named method must live on a
@@ -62,7 +62,7 @@ public class Button_OLD : UnityEngine.MonoBehaviour
                         SendMessage(functionToCall);
                 }
 
-                if (((bool) ((UnityEngine.Object) menuToLoad)))
+                if (menuToLoad)
                 {
                     // The old menu is switched off before the new one is switched on, in case the
                     // new menu sits under the same root.
@@ -93,7 +93,7 @@ public class Button_OLD : UnityEngine.MonoBehaviour
             }
         }
 
-        if (((bool) ((UnityEngine.Object) cacheGuiTexture)))
+        if (cacheGuiTexture)
         {
             // Fully opaque while held over the element, half transparent otherwise.
             if (pressed && cacheGuiTexture.HitTest(UnityEngine.Input.mousePosition))
@@ -101,7 +101,7 @@ public class Button_OLD : UnityEngine.MonoBehaviour
             else
                 cacheGuiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0.5f);
         }
-        else if (((bool) ((UnityEngine.Object) cacheGuiText)))
+        else if (cacheGuiText)
         {
             if (pressed && cacheGuiText.HitTest(UnityEngine.Input.mousePosition))
                 cacheGuiText.material.color = new UnityEngine.Color(1, 0.75f, 0, 1);

@@ -501,7 +501,7 @@ public class GameManager : MonoBehaviour
         if (currentSPT >= SPT_SIZE)
             currentSPT = 0;
     
-        ((TextMesh)scorePointTexts[currentSPT].GetComponent(typeof(TextMesh))).text = str;
+        scorePointTexts[currentSPT].GetComponent<TextMesh>().text = str;
         scorePointTexts[currentSPT].transform.position = position;
         scorePointTexts[currentSPT].GetComponent<Renderer>().material.color = color;
         scorePointTexts[currentSPT].active = true;
@@ -957,7 +957,7 @@ public class GameManager : MonoBehaviour
                     if (ballsLeft > 0 && BallHelper.counter == 0)
                     {
                         BallRespawn();
-                        ((MenuGamePlayHUD)(this.menuGamePlayHUD.GetComponent(typeof(MenuGamePlayHUD)))).timer = 0.1f;
+                        menuGamePlayHUD.GetComponent<MenuGamePlayHUD>().timer = 0.1f;
                     }
                 }
         }
@@ -981,12 +981,12 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < BALLS_SIZE; i++)
         {
             balls[i] = new BallHelper();
-            balls[i].@object = ((GameObject)(Instantiate(this.ballPrefab, this.ballRespawnObject.transform.position, this.ballRespawnObject.transform.rotation)));
+            balls[i].@object = (GameObject)Instantiate(this.ballPrefab, this.ballRespawnObject.transform.position, this.ballRespawnObject.transform.rotation);
             balls[i].@object.name = this.ballPrefab.name;
             balls[i].@object.SetActiveRecursively(false);
             balls[i].transform = balls[i].@object.transform;
             balls[i].rigidbody = balls[i].@object.GetComponent<Rigidbody>();
-            balls[i].ballComponent = (balls[i].@object.GetComponent("Ball") as Ball);
+            balls[i].ballComponent = balls[i].@object.GetComponent<Ball>();
         }
     }
     
@@ -1077,12 +1077,12 @@ public class GameManager : MonoBehaviour
     private void CreateBonus(BONUSES bonusID, float duration)
     {
         this.bonuses[(int)bonusID] = new BonusHelper();
-        this.bonuses[(int)bonusID].@object = ((GameObject)(Instantiate(this.bonusesPrefabs[(int)bonusID], Vector3.zero, Quaternion.identity)));
+        this.bonuses[(int)bonusID].@object = (GameObject)Instantiate(this.bonusesPrefabs[(int)bonusID], Vector3.zero, Quaternion.identity);
         this.bonuses[(int)bonusID].@object.name = this.bonusesPrefabs[(int)bonusID].name;
         this.bonuses[(int)bonusID].@object.SetActiveRecursively(false);
         this.bonuses[(int)bonusID].transform = this.bonuses[(int)bonusID].@object.transform;
         this.bonuses[(int)bonusID].rigidbody = this.bonuses[(int)bonusID].@object.GetComponent<Rigidbody>();
-        this.bonuses[(int)bonusID].bonusComponent = (this.bonuses[(int)bonusID].@object.GetComponent("Bonus") as Bonus);
+        this.bonuses[(int)bonusID].bonusComponent = this.bonuses[(int)bonusID].@object.GetComponent<Bonus>();
         this.bonuses[(int)bonusID].duration = duration;
         this.bonuses[(int)bonusID].bonusType = bonusID;
     }
@@ -1098,7 +1098,7 @@ public class GameManager : MonoBehaviour
         
         for (int i = 0; i < SPT_SIZE; i++)
         {
-            scorePointTexts[i] = ((GameObject)(Instantiate(this.scorePointTextPrefab, Vector3.zero, Quaternion.identity)));
+            scorePointTexts[i] = (GameObject)Instantiate(this.scorePointTextPrefab, Vector3.zero, Quaternion.identity);
             scorePointTexts[i].active = false;
         }
     }

@@ -53,7 +53,7 @@ public class IDNET_MenuHelper : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void Play()
     {
-        if (((bool) ((UnityEngine.Object) menuToLoad)))
+        if (menuToLoad)
         {
             this.transform.root.gameObject.SetActiveRecursively(false);
             menuToLoad.SetActiveRecursively(true);
@@ -98,7 +98,7 @@ public class IDNET_MenuHelper : UnityEngine.MonoBehaviour
     public virtual void LocalSlot()
     {
         AudioManager.instance.onlineSlot = 0;
-        if (((bool) ((UnityEngine.Object) menuToLoad)))
+        if (menuToLoad)
         {
             this.transform.root.gameObject.SetActiveRecursively(false);
             menuToLoad.SetActiveRecursively(true);

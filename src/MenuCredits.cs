@@ -19,7 +19,7 @@ public class MenuCredits : UnityEngine.MonoBehaviour
         position.y = 0.15f * UnityEngine.Screen.height;
         // The logo is drawn 434x180 around the point at 50% width and 15% height, and only if a
         // texture is set.
-        if (((bool) ((UnityEngine.Object) StaticVariables.logoTexture)))
+        if (StaticVariables.logoTexture)
         {
             UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(position.x - (217 * horizRatio), position.y - (90 * horizRatio), 434 * horizRatio, 180 * horizRatio), StaticVariables.logoTexture);
         }

@@ -71,8 +71,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
 
         /// <summary>Calls the method on every behaviour of this object; with no receiver, an error line.</summary>
         public void SendMessage(string method, params object[] args)
