@@ -40,11 +40,10 @@ public class AudioManager : MonoBehaviour
     
     public virtual void OnGUI()
     {
-        GUIStyle a;
-        a = new GUIStyle();
-        a.fontSize = 8;
-        a.normal.textColor = new Color(0.6f, 0.6f, 0, 0.2f);
-        GUILayout.Label(".", a, new GUILayoutOption[0]);
+        GUIStyle style = new GUIStyle();
+        style.fontSize = 8;
+        style.normal.textColor = new Color(0.6f, 0.6f, 0, 0.2f);
+        GUILayout.Label(".", style);
     }
     
     public virtual void Awake()
@@ -169,23 +168,13 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public static void RandomizeBuiltinArray(object[] arr)
     {
+        int last = arr.Length - 1;
+        for (int i = last; i > 0; --i)
         {
-            int last = arr.Length - 1;
-            for (int i = last; i > 0; --i)
-            {
-                int j = UnityEngine.Random.Range(0, i + 1);
-                object tmp = arr[i];
-                arr[i] = arr[j];
-                arr[j] = tmp;
-            }
+            int j = UnityEngine.Random.Range(0, i + 1);
+            object tmp = arr[i];
+            arr[i] = arr[j];
+            arr[j] = tmp;
         }
-    }
-    
-    public virtual void Main()
-    {
-    }
-    
-    static AudioManager()
-    {
     }
 }

@@ -28,8 +28,4 @@ public class FPSDisplayer : MonoBehaviour
             frames = 0;
         }
     }
-    
-    public virtual void Main()
-    {
-    }
 }

@@ -270,14 +270,6 @@ public class GameManager : MonoBehaviour
 
     public GameObject menuEasterEgg1;
 
-    public GameManager()
-    {
-        ballsLeft = 3;
-        BALLS_SIZE = 2;
-        SPT_SIZE = 20;
-        unlockedAchStr = string.Empty;
-    }
-    
     public void Awake()
     {
         // The first GameManager wins; a later one still runs but does not replace the static
