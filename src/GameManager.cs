@@ -374,15 +374,14 @@ public class GameManager : MonoBehaviour
             endTimer += Time.deltaTime;
 
         // The tesla bonus is forced on near the end: with more than 12 bricks once 6 or fewer are
-        // left, otherwise at half. For example, 10 bricks triggers it at 5 left. Index 2 is
-        // TESLA_BALL in PrepareBonuses.
+        // left, otherwise at half. For example, 10 bricks triggers it at 5 left.
         if ((bricksCount > 12 && bricksLeft <= 6) || (bricksCount <= 12 && (bricksLeft / ((float)bricksCount)) <= 0.5f))
         {
             // The bonus is only activated when its timer is below 0.1; the timer is then pinned to
             // 0.1 every frame, which keeps the bonus alive without re-triggering it.
-            if (instance.bonuses[2].timer < 0.1f)
-                instance.bonuses[2].BonusTeslaBall(true);
-            instance.bonuses[2].timer = 0.1f;
+            if (instance.bonuses[(int)BONUSES.TESLA_BALL].timer < 0.1f)
+                instance.bonuses[(int)BONUSES.TESLA_BALL].BonusTeslaBall(true);
+            instance.bonuses[(int)BONUSES.TESLA_BALL].timer = 0.1f;
         }
         
         // The loss check comes before the win check, so a frame where both hold counts as a loss.
@@ -536,21 +535,21 @@ public class GameManager : MonoBehaviour
 
     public void UnlockNextLevel()
     {
-        int tmpCurrentWorld = StaticVariables.currentWorld;
-        int tmpCurrentLevel;
+        int nextWorld = StaticVariables.currentWorld;
+        int nextLevel;
         
         // When the last level of a world is beaten, the next world's level 1 is unlocked.
         // levelsPerWorld is indexed from 0 while worlds are numbered from 1.
         if (StaticVariables.currentLevel == StaticVariables.levelsPerWorld[StaticVariables.currentWorld - 1])
         {
-            tmpCurrentWorld++;
-            tmpCurrentLevel = 1;
+            nextWorld++;
+            nextLevel = 1;
         }
         else
-            tmpCurrentLevel = StaticVariables.currentLevel + 1;
+            nextLevel = StaticVariables.currentLevel + 1;
         
         string prefStr = string.Empty;
-        prefStr += tmpCurrentWorld;
+        prefStr += nextWorld;
         prefStr += "_openLevels";
         
         // The unlocked-level count per world defaults to 1, so level 1 of every world is always
@@ -559,9 +558,9 @@ public class GameManager : MonoBehaviour
         
         // finishedLevels grows only when a new level is opened, so replaying an already beaten
         // level does not count.
-        if (oldOpenLevels < tmpCurrentLevel)
+        if (oldOpenLevels < nextLevel)
         { //the next level has been open to the player!
-            PlayerPrefs.SetInt(prefStr, tmpCurrentLevel);
+            PlayerPrefs.SetInt(prefStr, nextLevel);
             finishedLevels++;
             SavePrefs();
         }
@@ -576,9 +575,7 @@ public class GameManager : MonoBehaviour
     public void SavePrefs(bool sendOnline)
     {
         // The high score is stored as a string because PlayerPrefs has no 64-bit integer type.
-        string key = Application.loadedLevelName + "_highScore";
-        string value = highScore.ToString();
-        PlayerPrefs.SetString(key, value);  //save high score
+        PlayerPrefs.SetString(Application.loadedLevelName + "_highScore", highScore.ToString());  //save high score
 
         string prefStr;
 
@@ -590,15 +587,11 @@ public class GameManager : MonoBehaviour
         // The stars key is "world-level_stars", while the high score key uses the scene name.
         PlayerPrefs.SetInt(prefStr, highStars); //save high stars (for level)
 
-        string key2 = "_OverallHighScore";
-        string value2 = overallHighScore.ToString();
-        PlayerPrefs.SetString(key2, value2); //save overall high score
+        PlayerPrefs.SetString("_OverallHighScore", overallHighScore.ToString()); //save overall high score
 
-        string prefStr2 = "finishedLevels";
-        PlayerPrefs.SetInt(prefStr2, finishedLevels); //save how many level has been won
+        PlayerPrefs.SetInt("finishedLevels", finishedLevels); //save how many level has been won
 
-        string prefStr3 = "achivementsUnlockedBitFlag";
-        PlayerPrefs.SetInt(prefStr3, achivementsUnlockedBitFlag);//save achievements unlock flag
+        PlayerPrefs.SetInt("achivementsUnlockedBitFlag", achivementsUnlockedBitFlag);//save achievements unlock flag
 
         PlayerPrefs.Save();
     }
@@ -609,13 +602,12 @@ public class GameManager : MonoBehaviour
         // wins for each field.
         UInt64 tmpHighScore = highScore;
         
-        string key = Application.loadedLevelName + "_highScore";
-        string value = PlayerPrefs.GetString(key);
+        string highScoreValue = PlayerPrefs.GetString(Application.loadedLevelName + "_highScore");
         
         // A missing key reads as an empty string and means a score of 0. A stored value that does
         // not parse as UInt64 makes Parse throw.
-        if (value != string.Empty)
-            highScore = UInt64.Parse(value);
+        if (highScoreValue != string.Empty)
+            highScore = UInt64.Parse(highScoreValue);
         else
             highScore = 0;
 
@@ -632,22 +624,18 @@ public class GameManager : MonoBehaviour
 
         UInt64 tmpOverallHighScore = overallHighScore;
         
-        string key2 = "_OverallHighScore";
-        string value2 = PlayerPrefs.GetString(key2);
+        string overallHighScoreValue = PlayerPrefs.GetString("_OverallHighScore");
         
-        if (value2 != string.Empty)
-            overallHighScore = UInt64.Parse(value2);
+        if (overallHighScoreValue != string.Empty)
+            overallHighScore = UInt64.Parse(overallHighScoreValue);
         else
             overallHighScore = 0;
 
         int tmpFinishedLevels = finishedLevels;
         
-        string prefStr2 = "finishedLevels";
-        finishedLevels = PlayerPrefs.GetInt(prefStr2, 0);
+        finishedLevels = PlayerPrefs.GetInt("finishedLevels", 0);
 
-
-        string prefStr3 = "achivementsUnlockedBitFlag";
-        achivementsUnlockedBitFlag = PlayerPrefs.GetInt(prefStr3, 0);
+        achivementsUnlockedBitFlag = PlayerPrefs.GetInt("achivementsUnlockedBitFlag", 0);
         
         // The achievement flags are not merged; the stored value always replaces the in-memory
         // one.
@@ -668,20 +656,20 @@ public class GameManager : MonoBehaviour
 
     public void LoadNextLevel()
     {
-        int currentWorld = StaticVariables.currentWorld;
-        int currentLevel;
+        int nextWorld = StaticVariables.currentWorld;
+        int nextLevel;
         
         if (StaticVariables.currentLevel == StaticVariables.levelsPerWorld[StaticVariables.currentWorld - 1])
         {
-            currentWorld++;
-            currentLevel = 1;
+            nextWorld++;
+            nextLevel = 1;
         }
         else
-            currentLevel = StaticVariables.currentLevel + 1;
+            nextLevel = StaticVariables.currentLevel + 1;
         
         // After the last world, the player goes back to the main menu with time restored, because
         // the end menu left timeScale at 0.
-        if (currentWorld > StaticVariables.worldCount)
+        if (nextWorld > StaticVariables.worldCount)
         {
             //game completed end, redirect to main menu
             Time.timeScale = 1.0f;
@@ -691,12 +679,12 @@ public class GameManager : MonoBehaviour
         {
             //redirect to the next level
             string prefScene = string.Empty;
-            prefScene += currentWorld;
+            prefScene += nextWorld;
             prefScene += "-";
-            prefScene += currentLevel;
+            prefScene += nextLevel;
             
-            StaticVariables.currentWorld = currentWorld;
-            StaticVariables.currentLevel = currentLevel;
+            StaticVariables.currentWorld = nextWorld;
+            StaticVariables.currentLevel = nextLevel;
             Application.LoadLevel(prefScene);
         }
     }
@@ -1168,19 +1156,19 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private void BonusesService()
     {
-        timeCounter2 += Time.deltaTime;//time counter used only to calculate if a bonus has exited from the level, needed for performance
+        bonusTimeCounter += Time.deltaTime;//time counter used only to calculate if a bonus has exited from the level, needed for performance
         for (int i = 0; i < 7; i++)
         {
             bonuses[i].Service();
             
-            if (timeCounter2 >= 1f)
+            if (bonusTimeCounter >= 1f)
                 if (bonuses[i].@object.active)
                     if (Vector2.Distance(new Vector2(centerPointTransform.position.x, centerPointTransform.position.z), new Vector2(bonuses[i].transform.position.x, bonuses[i].transform.position.z)) >= ballLostDistance + 4)
                         bonuses[i].@object.SetActiveRecursively(false);
         }
         
-        if (timeCounter2 >= 1f)
-            timeCounter2 = 0;
+        if (bonusTimeCounter >= 1f)
+            bonusTimeCounter = 0;
     }
 
     /// <summary>
@@ -1190,5 +1178,5 @@ public class GameManager : MonoBehaviour
     [System.NonSerialized]
     public static float timeCounter = 0;
     [System.NonSerialized]
-    public static float timeCounter2 = 0;
+    public static float bonusTimeCounter = 0;
 }
