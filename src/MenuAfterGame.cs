@@ -48,7 +48,7 @@ public class MenuAfterGame : UnityEngine.MonoBehaviour
         // each 44 px square scaled by horizRatio.
         for (int i = 0; i < GameManager.instance.ballsLeft; i++) 
         {
-            position.x = (((440 + (40 * i))) / 960f) * UnityEngine.Screen.width;
+            position.x = (440 + 40 * i) / StaticVariables.BASE_WIDTH * UnityEngine.Screen.width;
             position.y = 0.5078125f * UnityEngine.Screen.height;
             UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(position.x - (22 * horizRatio), position.y - (22 * horizRatio), 44 * horizRatio, 44 * horizRatio), starTexture);
         }

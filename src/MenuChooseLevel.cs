@@ -36,7 +36,7 @@ public class MenuChooseLevel : UnityEngine.MonoBehaviour
 
     public virtual void Start()
     {
-        horizRatio = UnityEngine.Screen.width / 960f;
+        horizRatio = UnityEngine.Screen.width / StaticVariables.BASE_WIDTH;
         if (StaticVariables.currentWorld < 0)
             return;
 
@@ -119,7 +119,7 @@ public class MenuChooseLevel : UnityEngine.MonoBehaviour
                     // 960-wide layout.
                     for (int j = 0; j < starsPerLevel[i]; j++) 
                     {
-                        starPosition.x = buttonPosition.x + ((((40 * j) - 40)) / 960f) * UnityEngine.Screen.width;
+                        starPosition.x = buttonPosition.x + (40 * j - 40) / StaticVariables.BASE_WIDTH * UnityEngine.Screen.width;
                         starPosition.y = buttonPosition.y + (0.0625f * UnityEngine.Screen.height);
                         UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(starPosition.x - (22 * horizRatio), starPosition.y - (22 * horizRatio), 44 * horizRatio, 44 * horizRatio), starTexture);
                     }
