@@ -91,7 +91,7 @@ public class Player
 
     void Hit(string name, TextWriter output)
     {
-        BallHelper ball = GameManager.instance ? GameManager.instance.balls.FirstOrDefault(b => b.@object.active && b.deactivationTimer == 0) : null;
+        BallHelper ball = GameManager.instance ? GameManager.instance.balls.FirstOrDefault(b => b.gameObject.active && b.deactivationTimer == 0) : null;
         GameObject target = Find(name);
         if (ball == null)
             output.WriteLine("no ball in play");
@@ -99,7 +99,7 @@ public class Player
             output.WriteLine("no object " + name);
         else
         {
-            Engine.Collide(ball.@object, target);
+            Engine.Collide(ball.gameObject, target);
             Frames(1);
         }
     }

@@ -10,7 +10,7 @@ public class BallHelper
     /// </summary>
     public static int counter = 0;
 
-    public GameObject @object;
+    public GameObject gameObject;
     public Transform transform;
     public Rigidbody rigidbody;
     public Ball ballComponent;
@@ -27,7 +27,7 @@ public class BallHelper
     {
         transform.position = point.position;
         deactivationTimer = 0;
-        @object.SetActiveRecursively(true);
+        gameObject.SetActiveRecursively(true);
         rigidbody.velocity = new Vector3(centre.x - point.position.x, 0, centre.z - point.position.z).normalized * startSpeed;
         counter++;
     }
@@ -49,10 +49,10 @@ public class BallHelper
             if (deactivationTimer >= 0.5f)
             {
                 deactivationTimer = 0;
-                @object.SetActiveRecursively(false);
+                gameObject.SetActiveRecursively(false);
             }
         }
-        else if (@object.active && rigidbody.velocity.magnitude > GameManager.instance.ballMaxSpeed)
+        else if (gameObject.active && rigidbody.velocity.magnitude > GameManager.instance.ballMaxSpeed)
             rigidbody.velocity = rigidbody.velocity.normalized * GameManager.instance.ballMaxSpeed;
     }
 }

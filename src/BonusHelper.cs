@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class BonusHelper
 {
-    public GameObject @object;
+    public GameObject gameObject;
     public Transform transform;
     public Rigidbody rigidbody;
     public Bonus bonusComponent;

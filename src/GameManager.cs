@@ -900,7 +900,7 @@ public class GameManager : MonoBehaviour
         timeCounter += Time.deltaTime;//time counter used only to calculate if a balls has exited from the level, needed for performance
         for (int i = 0; i < BALLS_SIZE; i++)
         {
-            if (balls[i].@object.active)
+            if (balls[i].gameObject.active)
                 if (balls[i].transform.position.y > ballMaxHeight)
                     ballMaxHeight = balls[i].transform.position.y;
             
@@ -908,7 +908,7 @@ public class GameManager : MonoBehaviour
             
             // The ship follows the height of every active ball that is not deactivating; with two
             // balls, the higher loop index wins because it writes last.
-            if (balls[i].@object.active && balls[i].deactivationTimer == 0)
+            if (balls[i].gameObject.active && balls[i].deactivationTimer == 0)
             { //ship attract balls
                 shipTransform.position = new Vector3(shipTransform.position.x, balls[i].transform.position.y, shipTransform.position.z);
                 // The ship is never lowered below its start height plus 0.1, the same floor the
@@ -920,7 +920,7 @@ public class GameManager : MonoBehaviour
             // Lost-ball checks run once per second rather than every frame; timeCounter is reset
             // only after the whole loop, so every ball is tested in the same frame.
             if (timeCounter >= 1f)
-                if (balls[i].@object.active && balls[i].deactivationTimer == 0)
+                if (balls[i].gameObject.active && balls[i].deactivationTimer == 0)
                 { //respown balls
                     // A ball counts as lost when its horizontal distance from the centre reaches
                     // ballLostDistance, or when it falls below y = -1.
@@ -961,12 +961,12 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < BALLS_SIZE; i++)
         {
             balls[i] = new BallHelper();
-            balls[i].@object = (GameObject)Instantiate(this.ballPrefab, this.ballRespawnObject.transform.position, this.ballRespawnObject.transform.rotation);
-            balls[i].@object.name = this.ballPrefab.name;
-            balls[i].@object.SetActiveRecursively(false);
-            balls[i].transform = balls[i].@object.transform;
-            balls[i].rigidbody = balls[i].@object.GetComponent<Rigidbody>();
-            balls[i].ballComponent = balls[i].@object.GetComponent<Ball>();
+            balls[i].gameObject = (GameObject)Instantiate(this.ballPrefab, this.ballRespawnObject.transform.position, this.ballRespawnObject.transform.rotation);
+            balls[i].gameObject.name = this.ballPrefab.name;
+            balls[i].gameObject.SetActiveRecursively(false);
+            balls[i].transform = balls[i].gameObject.transform;
+            balls[i].rigidbody = balls[i].gameObject.GetComponent<Rigidbody>();
+            balls[i].ballComponent = balls[i].gameObject.GetComponent<Ball>();
         }
     }
     
@@ -1057,12 +1057,12 @@ public class GameManager : MonoBehaviour
     private void CreateBonus(BONUSES bonusID, float duration)
     {
         this.bonuses[(int)bonusID] = new BonusHelper();
-        this.bonuses[(int)bonusID].@object = (GameObject)Instantiate(this.bonusesPrefabs[(int)bonusID], Vector3.zero, Quaternion.identity);
-        this.bonuses[(int)bonusID].@object.name = this.bonusesPrefabs[(int)bonusID].name;
-        this.bonuses[(int)bonusID].@object.SetActiveRecursively(false);
-        this.bonuses[(int)bonusID].transform = this.bonuses[(int)bonusID].@object.transform;
-        this.bonuses[(int)bonusID].rigidbody = this.bonuses[(int)bonusID].@object.GetComponent<Rigidbody>();
-        this.bonuses[(int)bonusID].bonusComponent = this.bonuses[(int)bonusID].@object.GetComponent<Bonus>();
+        this.bonuses[(int)bonusID].gameObject = (GameObject)Instantiate(this.bonusesPrefabs[(int)bonusID], Vector3.zero, Quaternion.identity);
+        this.bonuses[(int)bonusID].gameObject.name = this.bonusesPrefabs[(int)bonusID].name;
+        this.bonuses[(int)bonusID].gameObject.SetActiveRecursively(false);
+        this.bonuses[(int)bonusID].transform = this.bonuses[(int)bonusID].gameObject.transform;
+        this.bonuses[(int)bonusID].rigidbody = this.bonuses[(int)bonusID].gameObject.GetComponent<Rigidbody>();
+        this.bonuses[(int)bonusID].bonusComponent = this.bonuses[(int)bonusID].gameObject.GetComponent<Bonus>();
         this.bonuses[(int)bonusID].duration = duration;
         this.bonuses[(int)bonusID].bonusType = bonusID;
     }
@@ -1162,9 +1162,9 @@ public class GameManager : MonoBehaviour
             bonuses[i].Service();
             
             if (bonusTimeCounter >= 1f)
-                if (bonuses[i].@object.active)
+                if (bonuses[i].gameObject.active)
                     if (Vector2.Distance(new Vector2(centerPointTransform.position.x, centerPointTransform.position.z), new Vector2(bonuses[i].transform.position.x, bonuses[i].transform.position.z)) >= ballLostDistance + 4)
-                        bonuses[i].@object.SetActiveRecursively(false);
+                        bonuses[i].gameObject.SetActiveRecursively(false);
         }
         
         if (bonusTimeCounter >= 1f)

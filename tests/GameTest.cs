@@ -76,5 +76,5 @@ public abstract class GameTest : IDisposable
         Do("frames 61");
     }
 
-    protected static BallHelper BallInPlay => Game.balls.Single(b => b.@object.active && b.deactivationTimer == 0);
+    protected static BallHelper BallInPlay => Game.balls.Single(b => b.gameObject.active && b.deactivationTimer == 0);
 }

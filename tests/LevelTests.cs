@@ -18,7 +18,7 @@ public class LevelTests : GameTest
         Assert.Equal("2", Text("Countdown"));
         Do("frames 60");
         Assert.Equal("1", Text("Countdown"));
-        Assert.Empty(Game.balls.Where(b => b.@object.active));
+        Assert.Empty(Game.balls.Where(b => b.gameObject.active));
         Do("frames 60");
         Assert.Equal("GO!", Text("Countdown"));
         Assert.Equal(1, BallHelper.counter);
@@ -69,7 +69,7 @@ public class LevelTests : GameTest
         Assert.True(Shown("Star1") && Shown("Star2"));
         Do("frames 125");
         Assert.False(Shown("Star1"));
-        Assert.False(lost.@object.active);
+        Assert.False(lost.gameObject.active);
 
         Do("frames 1000");
         Assert.Equal(0, Game.ballsLeft);
