@@ -103,13 +103,9 @@ namespace UnityEngine
         public GUIStyleState normal = new GUIStyleState();
     }
 
-    public class GUILayoutOption
-    {
-    }
-
     public static class GUILayout
     {
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options)
+        public static void Label(string text, GUIStyle style)
         {
         }
     }
